@@ -89,15 +89,18 @@ static class Setup
             p.WaitForExit();
             if (p.ExitCode != 0)
             {
-                // The catch below shows this message and returns 2.
+                // The catch below shows this message, unless quiet, and returns 2.
                 throw new Exception("The installer step returned code " + p.ExitCode + ".");
             }
             return 0;
         }
         catch (Exception ex)
         {
-            MessageBox.Show("Setup could not finish:\n\n" + ex.Message,
-                "TalviRa 3D Sims Setup", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if (!quiet)
+            {
+                MessageBox.Show("Setup could not finish:\n\n" + ex.Message,
+                    "TalviRa 3D Sims Setup", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             return 2;
         }
     }

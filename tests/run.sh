@@ -34,6 +34,9 @@ check "/quiet installs with no dialog" '[ $rc = 0 ] && installed && [ ! -e "$TMP
 fresh; mkdir -p "${D%/*}"; touch "$D"; setup; answer Return; answer Return; box=$?; ends
 check "a failed step shows the error box and exits 2" '[ $box = 0 ] && [ $rc = 2 ]'
 
+fresh; mkdir -p "${D%/*}"; touch "$D"; setup /quiet; ends
+check "/quiet: a failed step exits 2 with no dialog" '[ $rc = 2 ]'
+
 fresh; setup /quiet; ends; wine uninstaller --remove TalviRa3DSims; wineserver -w
 check "removal from the list of apps" '[ ! -e "$D" ] && [ ! -e "${L[0]}" ] && [ ! -e "${L[1]}" ] && ! wine reg query "$K" >/dev/null 2>&1'
 
