@@ -36,7 +36,6 @@ static class Setup
         }
 
         string tmp = Path.Combine(Path.GetTempPath(), "TalviRa3DSimsSetup");
-        string prefix;
         try
         {
             if (Directory.Exists(tmp))
@@ -49,7 +48,7 @@ static class Setup
             // The trailing separator keeps a sibling folder whose name merely starts with the same
             // text, such as one ending in an extra letter, from passing the StartsWith check
             // below.
-            prefix = Path.GetFullPath(tmp).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string prefix = Path.GetFullPath(tmp).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
             using (Stream zipStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("app.zip"))
             using (ZipArchive archive = new ZipArchive(zipStream, ZipArchiveMode.Read))
